@@ -1,0 +1,69 @@
+using UnityEngine;
+
+public class ShopModelCamera : MonoBehaviour
+{
+    static private ShopModelCamera ms_Instance;
+    private Camera _camera;
+
+    /// <summary>
+    /// Keeps the latest instance as the static one and gives the camera its own 700x700 render
+    /// texture for the shop preview.
+    /// </summary>
+    private void Awake()
+    {
+        ms_Instance = this;
+
+        _camera = GetComponent<Camera>();
+
+        if (_camera == null)
+        {
+            return;
+        }
+
+        RenderTexture renderTexture = new RenderTexture(700, 700, 16, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Default);
+
+        renderTexture.antiAliasing = 1;
+        renderTexture.useMipMap = false;
+        renderTexture.useDynamicScale = false;
+        renderTexture.wrapMode = TextureWrapMode.Clamp;
+        renderTexture.filterMode = FilterMode.Bilinear;
+        // Color is memoryless, so its contents are not kept in memory after rendering.
+        renderTexture.memorylessMode = RenderTextureMemoryless.Color;
+        _camera.targetTexture = renderTexture;
+    }
+
+    void Start()
+    {
+    }
+
+    private void OnDestroy()
+    {
+        ms_Instance = null;
+
+        if (_camera == null || _camera.targetTexture == null)
+        {
+            return;
+        }
+
+        // Detach the texture before releasing it so the camera no longer renders into it.
+        var Temp = _camera.targetTexture;
+        _camera.targetTexture = null;
+        Temp.Release();
+        Temp.DiscardContents();
+        Temp = null;
+    }
+
+
+    /// <summary>
+    /// Returns null when no shop camera exists or it has no Camera component.
+    /// </summary>
+    static public RenderTexture GetRenderTexture()
+    {
+        if (ms_Instance == null || ms_Instance._camera == null)
+        {
+            return null;
+        }
+
+        return ms_Instance._camera.targetTexture;
+    }
+}
