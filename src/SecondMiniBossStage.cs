@@ -97,10 +97,11 @@ public class ScenePlatformGroup : MonoBehaviour
         float nearestDistance = float.MaxValue;
         foreach (GameObject mesh in inVisibleMeshes)
         {
-            if (Vector3.Distance(mesh.transform.position, playerPosition) < nearestDistance)
+            float distance = Vector3.Distance(mesh.transform.position, playerPosition);
+            if (distance < nearestDistance)
             {
                 nearest = mesh.transform.position;
-                nearestDistance = Vector3.Distance(nearest, playerPosition);
+                nearestDistance = distance;
             }
         }
         return nearest;
