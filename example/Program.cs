@@ -24,11 +24,11 @@ Say("\n== On a 4:3 screen, until Pim's HP runs out ==");
 Screen.SetResolution(1024, 768, false);
 Scenes.LoadFight();
 Scenes.Frames(4);
-Say("FOV ", CameraCtrl.Get().MainCameraFov, ", eagle eye ", CurvedWorld_Assistant.EagleEyeFOV, "; bombs: ", Bombs().Length);
+Say("FOV ", CameraCtrl.Get().MainCameraFov, ", eagle eye ", CurvedWorld_Assistant.EagleEyeFOV, "; bombs: ", Scenes.Bombs().Length);
 PlayerCtrlPhase4.Instance.PimmHPCtrl.GetHit(3);
 Scenes.Frames(40);
 SecondMiniBossFightStrategy.TryGoToNextPhaseEvent();
-Say("10 s on: spawner gone: ", RunnerBossProjectileSpawner.Get() == null, "; bombs: ", Bombs().Length, "; phase after TryGoToNextPhaseEvent(): ",
+Say("10 s on: spawner gone: ", RunnerBossProjectileSpawner.Get() == null, "; bombs: ", Scenes.Bombs().Length, "; phase after TryGoToNextPhaseEvent(): ",
     ((SecondMiniBossFightStrategy)GameplayStrategy.Get().CurrentStrategy).GetCurrentPhase());
 
 Say("\n== With the keyboard test function, Space ==");
@@ -70,8 +70,6 @@ Say("Render texture ", texture.width, "x", texture.height, "; destroyed: release
 Say("\n== The sound effect table ==");
 SfxDescription description = Resources.Load<SfxDescription>("SfxDescription");
 Say("Coin: ", description.GetClip("Coin").name, "; Whistle: ", description.GetClip("Whistle") == null ? "none" : "found");
-
-RunnerBossProjectile[] Bombs() => UnityEngine.Object.FindObjectsOfType<RunnerBossProjectile>();
 
 void SayView(Scenes.WorldMapScene map, string what)
 {

@@ -39,6 +39,8 @@ public static class Scenes
         }
     }
 
+    public static RunnerBossProjectile[] Bombs() => UnityEngine.Object.FindObjectsOfType<RunnerBossProjectile>();
+
     /// <summary>Runs frames from the fight's first one, telling each bomb thrown and the time.</summary>
     public static void RunFight(int count, Action<RunnerBossProjectile, float> thrown)
     {
@@ -46,7 +48,7 @@ public static class Scenes
         for (int frame = 1; frame <= count; frame++)
         {
             EngineHost.Frame(Step);
-            foreach (RunnerBossProjectile bomb in UnityEngine.Object.FindObjectsOfType<RunnerBossProjectile>().Except(bombs).ToArray())
+            foreach (RunnerBossProjectile bomb in Bombs().Except(bombs).ToArray())
             {
                 bombs.Add(bomb);
                 thrown(bomb, frame * Step);

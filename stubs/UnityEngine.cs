@@ -32,7 +32,7 @@ public static class EngineHost
     {
         Time.deltaTime = deltaTime;
         Component[] running = Components().Where(c => c.IsRunning).ToArray();
-        foreach (Component component in running.Where(c => !c.m_Started))
+        foreach (Component component in running.Where(c => c.IsRunning && !c.m_Started))
         {
             component.m_Started = true;
             component.Send("Start");

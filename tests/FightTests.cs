@@ -19,8 +19,6 @@ public class FightTests
 
     private static eSecondMiniBossPhase Phase => ((SecondMiniBossFightStrategy)GameplayStrategy.Get().CurrentStrategy).GetCurrentPhase();
 
-    private static RunnerBossProjectile[] Bombs => UnityEngine.Object.FindObjectsOfType<RunnerBossProjectile>();
-
     [Fact]
     public void EnteringSetsTheStageUpWithTenDegreesMoreOnA4To3Screen()
     {
@@ -81,11 +79,11 @@ public class FightTests
     {
         Scenes.LoadFight();
         Scenes.Frames(4);
-        Assert.Single(Bombs);
+        Assert.Single(Scenes.Bombs());
         PlayerCtrlPhase4.Instance.PimmHPCtrl.GetHit(3);
         Assert.True(RunnerBossProjectileSpawner.Get() == null);
         Scenes.Frames(40);
-        Assert.Empty(Bombs);
+        Assert.Empty(Scenes.Bombs());
         Assert.Equal(eSecondMiniBossPhase.A_1, Phase);
     }
 
