@@ -16,14 +16,14 @@ Say("Runner camera: ", CameraCtrlRunnerExt.Get().IsInitialized, "; loops: ", str
 Say("Pivot ", CurvedWorld_Assistant.Pivot.gameObject.name, "; boss at ", MiniBoss002Ctrl.Get().transform.position, "; thrower at ",
     Boss02Phase03Locators.Get().EnemyCarLocator.Find("ProjectileThrowerLocator").position, "; FOV ", CameraCtrl.Get().MainCameraFov,
     ", eagle eye ", CurvedWorld_Assistant.EagleEyeFOV, "; tutorial hint: ", fight.Hint.activeSelf);
-Scenes.RunFight(35, (bomb, time) => Say("  ", time, " s: bomb ", bomb.Height, " at ", bomb.transform.position));
+Scenes.RunFight(40, (bomb, time) => Say("  ", time, " s: bomb ", bomb.Height, " at ", bomb.transform.position));
 Say("Pipe at ", fight.Pipe.transform.position, "; meshes, seeds hidden: ", fight.Meshes.Concat(fight.Seeds).All(o => !o.activeSelf), "; boss faded in: ",
     MiniBoss002Ctrl.Get().GetComponent<Animator>().GetBool("FadeIn"), "; now ", GameplayStrategy.Get().CurrentStrategy.StrategyEnumId, "; spawner gone: ", RunnerBossProjectileSpawner.Get() == null);
 
 Say("\n== On a 4:3 screen, until Pim's HP runs out ==");
 Screen.SetResolution(1024, 768, false);
 Scenes.LoadFight();
-Scenes.Frames(4);
+Scenes.Frames(8);
 Say("FOV ", CameraCtrl.Get().MainCameraFov, ", eagle eye ", CurvedWorld_Assistant.EagleEyeFOV, "; bombs: ", Scenes.Bombs().Length);
 PlayerCtrlPhase4.Instance.PimmHPCtrl.GetHit(3);
 Scenes.Frames(40);

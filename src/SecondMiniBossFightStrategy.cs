@@ -205,6 +205,7 @@ public class SecondMiniBossFightStrategy : TestRunnerStrategy {
                 return;
             }
 
+            float delayAfterFinishThrowing = _currentBombFlyingData.DelayAfterFinishThrowing;
             _currentBombFlyingData = _currentBombFlyingStructure.BombDatas[_currentBombDataIndex];
             // Covers a bomb data entry with no patterns: the phase ends instead of indexing an
             // empty array.
@@ -216,7 +217,7 @@ public class SecondMiniBossFightStrategy : TestRunnerStrategy {
                 return;
             }
 
-            this.SetDelayCall(_currentBombFlyingData.DelayAfterFinishThrowing, DelayCall_PrepareProjectileAttack);
+            this.SetDelayCall(delayAfterFinishThrowing, DelayCall_PrepareProjectileAttack);
             return;
         }
         this.SetDelayCall(_currentBombFlyingData.DelayBetweenEachBombThrowing, DelayCall_PrepareProjectileAttack);
@@ -260,6 +261,7 @@ public class SecondMiniBossFightStrategy : TestRunnerStrategy {
     private void StopProjectileAttack()
     {
         this.RemoveDelayCall(DelayCall_PrepareProjectileAttack);
+        this.RemoveDelayCall(SetPhaseFinishProjectileAttackTrue);
     }
 
     #endregion

@@ -27,8 +27,8 @@ public class ShopModelCamera : MonoBehaviour
         renderTexture.useDynamicScale = false;
         renderTexture.wrapMode = TextureWrapMode.Clamp;
         renderTexture.filterMode = FilterMode.Bilinear;
-        // Color is memoryless, so its contents are not kept in memory after rendering.
-        renderTexture.memorylessMode = RenderTextureMemoryless.Color;
+        // Nothing is memoryless, so the color is kept after rendering for the UI to show.
+        renderTexture.memorylessMode = RenderTextureMemoryless.None;
         _camera.targetTexture = renderTexture;
     }
 
@@ -50,6 +50,7 @@ public class ShopModelCamera : MonoBehaviour
         _camera.targetTexture = null;
         Temp.Release();
         Temp.DiscardContents();
+        Destroy(Temp);
         Temp = null;
     }
 

@@ -60,7 +60,7 @@ public class UIMoveList : MonoBehaviour
         movieListRenderTexture.useDynamicScale = false;
         movieListRenderTexture.wrapMode = TextureWrapMode.Clamp;
         movieListRenderTexture.filterMode = FilterMode.Bilinear;
-        movieListRenderTexture.memorylessMode = RenderTextureMemoryless.Color;
+        movieListRenderTexture.memorylessMode = RenderTextureMemoryless.None;
 
         // The VideoPlayer is created at runtime on grp_ShowVideo, replacing any serialized
         // reference, and does not start until a clip is chosen.
@@ -129,6 +129,7 @@ public class UIMoveList : MonoBehaviour
         // Frees the texture's GPU memory before the references are dropped.
         movieListRenderTexture.Release();
         movieListRenderTexture.DiscardContents();
+        Destroy(movieListRenderTexture);
         movieListRenderTexture = null;
         videoRawImage.texture = null;
         videoRawImage.material = null;

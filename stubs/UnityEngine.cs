@@ -358,7 +358,7 @@ public class Texture : Object
 
 public enum RenderTextureFormat { ARGB32 }
 public enum RenderTextureReadWrite { Default }
-public enum RenderTextureMemoryless { Color }
+public enum RenderTextureMemoryless { None }
 public enum TextureWrapMode { Clamp }
 public enum FilterMode { Bilinear }
 

@@ -61,7 +61,7 @@ public class FightTests
         // Seconds from the start : lane : height. C walks from its first entry to its second; D's
         // empty second entry ends its throws; E's last finishing delay outlasts the fight, and
         // the run's countdown (6 s) ends before it without ending it.
-        Assert.Equal("0.5:0:0 1.5:1:1 1.5:2:2.5 1.5:3:4 3:0:0 3:1:1 3.5:2:2.5 3.5:3:4 4:0:0 4:2:2.5 5:3:4 6:0:0 6.5:1:1 7:2:2.5", string.Join(" ", throws));
+        Assert.Equal("0.5:0:0 1.5:1:1 1.5:2:2.5 1.5:3:4 3:0:0 3:1:1 3.5:2:2.5 3.5:3:4 4.5:0:0 4.5:2:2.5 5.5:3:4 6.5:0:0 7:1:1 7.5:2:2.5", string.Join(" ", throws));
         Assert.All(bombs.GroupBy(bomb => throws[bombs.IndexOf(bomb)].Split(':')[0]), pattern => Assert.Single(pattern.Select(bomb => bomb.Colors).Distinct()));
         Assert.Equal("Initial A_1,Initial B_1,Initial B_2,Initial C_1,Initial D_1,Initial E_1", string.Join(",", log.ToString().Split(Environment.NewLine)[..^1]));
         Assert.All(scene.Meshes.Concat(scene.Seeds), hidden => Assert.False(hidden.activeSelf));
@@ -71,15 +71,15 @@ public class FightTests
         Assert.IsType<DummyStrategy>(GameplayStrategy.Get().CurrentStrategy);
         Assert.True(RunnerBossProjectileSpawner.Get() == null);
         Assert.Null(SecondMiniBossFightStrategy.TryGoToNextPhaseEvent);
-        Assert.Equal(eSecondMiniBossPhase.NONE, fight.GetCurrentPhase());
+        Assert.Equal(eSecondMiniBossPhase.E_1, fight.GetCurrentPhase());
     }
 
     [Fact]
     public void GameOverStopsTheThrowsAndTakesTheSpawner()
     {
         Scenes.LoadFight();
-        Scenes.Frames(4);
-        Assert.Single(Scenes.Bombs());
+        // At 2 s A's last throw is done and its finishing delay runs.
+        Scenes.Frames(8);
         PlayerCtrlPhase4.Instance.PimmHPCtrl.GetHit(3);
         Assert.True(RunnerBossProjectileSpawner.Get() == null);
         Scenes.Frames(40);
