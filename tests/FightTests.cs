@@ -78,8 +78,9 @@ public class FightTests
     public void GameOverStopsTheThrowsAndTakesTheSpawner()
     {
         Scenes.LoadFight();
-        // At 2 s A's last throw is done and its finishing delay runs.
+        // At 2 s A's throws are done; its finishing delay runs.
         Scenes.Frames(8);
+        Assert.Equal(4, Scenes.Bombs().Length);
         PlayerCtrlPhase4.Instance.PimmHPCtrl.GetHit(3);
         Assert.True(RunnerBossProjectileSpawner.Get() == null);
         Scenes.Frames(40);
