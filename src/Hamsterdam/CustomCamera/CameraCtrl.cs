@@ -12,7 +12,7 @@ namespace Hamsterdam.CustomCamera
 
         public float MainCameraFov { get { return GetComponent<Camera>().fieldOfView; } }
 
-            public void SetSecondMiniBossCamera(float duration, Action onFinish)
+        public void SetSecondMiniBossCamera(float duration, Action onFinish)
         {
             transform.localPosition = secondMiniBossViewPosition;
             if (onFinish != null)
