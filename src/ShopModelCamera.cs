@@ -46,12 +46,11 @@ public class ShopModelCamera : MonoBehaviour
         }
 
         // Detach the texture before releasing it so the camera no longer renders into it.
-        var Temp = _camera.targetTexture;
+        var texture = _camera.targetTexture;
         _camera.targetTexture = null;
-        Temp.Release();
-        Temp.DiscardContents();
-        Destroy(Temp);
-        Temp = null;
+        texture.Release();
+        texture.DiscardContents();
+        Destroy(texture);
     }
 
 
