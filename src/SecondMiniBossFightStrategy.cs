@@ -378,13 +378,13 @@ public class SecondMiniBossFightStrategy : TestRunnerStrategy {
                     Vector3 closestForward = Vector3.zero;
                     foreach (ScenePlatformGroup sceneBg in sceneBgs)
                     {
-                        Vector3 vector = sceneBg.GetNeaestInVisibleMeshPosition();
+                        Vector3 nearest = sceneBg.GetNeaestInVisibleMeshPosition();
                         sceneBg.DeactiveInVisibleMeshes();
 
-                        if (Vector3.Distance(vector, PlayerCtrlPhase4.Instance.transform.position) < closestDistanceSoFar)
+                        if (Vector3.Distance(nearest, PlayerCtrlPhase4.Instance.transform.position) < closestDistanceSoFar)
                         {
-                            closestForward = vector;
-                            closestDistanceSoFar = Vector3.Distance(vector, PlayerCtrlPhase4.Instance.transform.position);
+                            closestForward = nearest;
+                            closestDistanceSoFar = Vector3.Distance(nearest, PlayerCtrlPhase4.Instance.transform.position);
                         }
                     }
 
