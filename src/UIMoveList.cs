@@ -209,8 +209,6 @@ public class UIMoveList : MonoBehaviour
 
     private void SetMoveInfo(string moveID)
     {
-        var moveData = AchievementDataMgr.Instance.GetMoveData(moveID);
-
         lab_TechniqueName.text = StringDataMgr.Instance.GetString("Str_Paw_" + moveID);
         lab_Description.text = StringDataMgr.Instance.GetString("Str_Des_" + moveID);
 
